@@ -349,7 +349,6 @@ namespace UnityEngine
         {
             objects.ToList().ForEach(Kill);
             dying.Clear();
-            touching.Clear();
             (scene, next) = (name, null);
             build(name);
         }
@@ -376,12 +375,13 @@ namespace UnityEngine
                 if (Move(body, box, colliders, 1) && body.velocity.x != 0)
                     body.velocity.x = Math.Sign(body.velocity.x) * Math.Max(0, Math.Abs(body.velocity.x) - 0.4f * 9.81f * Time.deltaTime);
             }
+            var met = touching;
+            touching = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (!a.Meets(b, -0.001f)) { touching.Remove((a, b)); continue; }
-                    if (!touching.Add((a, b))) continue;
+                    if (!a.Meets(b, -0.001f) || !touching.Add((a, b)) || met.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger) { Tell(a, "OnTriggerEnter2D", b); Tell(b, "OnTriggerEnter2D", a); }
                     else { Tell(a, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject }); Tell(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject }); }
                 }
