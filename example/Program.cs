@@ -66,7 +66,7 @@ public static class Game
         foreach (var g in Engine.Objects.Where(g => g != player && g.GetComponent<MonoBehaviour>() != null))
         {
             s.Append($"\n  {g.name} ({F(g.transform.position.x)},{F(g.transform.position.y)})");
-            if (g.GetComponent<EnemyMaceLive>() != null) s.Append(" health=" + F(g.GetComponent<EnemyMaceLive>().healthSlider.value, "0.##"));
+            if (g.GetComponent<EnemyMaceLive>() is EnemyMaceLive m) s.Append(" health=" + F(m.healthSlider.value, "0.##"));
             if (g.GetComponent<EnemyBoss>() != null) s.Append(" health=" + F(EnemyBoss.getHealth(), "0.##"));
         }
         return s.Append('\n').ToString();
