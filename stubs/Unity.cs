@@ -53,6 +53,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Infinity = float.PositiveInfinity;
         public static float Sign(float f) => f >= 0 ? 1 : -1;
     }
 

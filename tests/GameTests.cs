@@ -60,6 +60,8 @@ public class GameTests
         Assert.Equal(0.8f, Player.position.y, 3);
         Run("W 1", "- 1");
         Assert.Equal(2, Sounds("jump"));
+        Run("- 100", "A+W 1", "A 18", "A+W 1", "- 1"); // in mid-air over the gap, where the ray finds no ground
+        Assert.Equal(3, Sounds("jump"));
     }
 
     [Fact]

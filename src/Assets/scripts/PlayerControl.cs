@@ -191,7 +191,7 @@ public class PlayerControl : MonoBehaviour
     private void HandleRaycast()
     {
         RaycastHit2D hitGround = Physics2D.Raycast(new Vector2(GameObject.Find("Player").transform.localPosition.x, GameObject.Find("Player").transform.localPosition.y - 1f), Vector2.down);
-        distanceToGround = hitGround.distance;
+        distanceToGround = hitGround.collider ? hitGround.distance : Mathf.Infinity;
     }
 
     /*
