@@ -225,9 +225,9 @@ public class GameTests
         var x = thrown.transform.position.x;
         Run("- 25");
         Assert.Equal(x + 2, thrown.transform.position.x, 2);
-        Run("- 700"); // the boss has turned: the saw came back and broke on it
+        Run("- 700"); // the boss has turned and thrown to the left: this saw flies on to the right
         Assert.False(saw.right);
-        Assert.False(thrown);
+        Assert.Equal(x + 58, thrown.transform.position.x, 1);
         thrown = UnityEngine.Object.Instantiate(Game.saw, new Vector2(-3, 0.8f), Quaternion.identity);
         Run("A 1", "Space 1", "- 20");
         Assert.False(thrown);

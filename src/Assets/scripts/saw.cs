@@ -6,14 +6,16 @@ public class saw : MonoBehaviour
 
     public static bool right;
 
+    private bool movingRight; // the direction this saw was thrown in
+
     void Start()
     {
-        
+        movingRight = right;
     }
 
     void Update()
     {
-        if(right)
+        if(movingRight)
         {
             transform.Translate(Vector2.right * speed * Time.deltaTime);
         } else
@@ -23,7 +25,7 @@ public class saw : MonoBehaviour
     }
 
     /*
-     * Method is providing which direction the saw should move.
+     * Method is providing which direction the next thrown saw should move.
      */
     public static void goingRight(bool direct)
     {
