@@ -84,7 +84,7 @@ public class GameTests
     {
         var heard = GameObject.Find("SpeechHandler").GetComponent<Text>();
         Assert.Equal("...", heard.text);
-        Run("say move stop");
+        Run("say move stop now");
         Assert.Equal(0f, Player.position.x);
         Run("say move forward");
         Assert.Equal(("move forward", Direction.Right), (heard.text, PlayerControl.playerDirection));

@@ -116,7 +116,7 @@ public class SpeechHandler : MonoBehaviour
             }else if(newCommands.Contains("back") && commands.IndexOf("back") > commands.IndexOf("move")){
                 PlayerControl.playerDirection = Direction.Left;
                 PlayerControl.moving = true;
-            }else{
+            }else if(newCommands.Contains("move")){
                 PlayerControl.moving = true;
             }
         }
