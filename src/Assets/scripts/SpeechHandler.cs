@@ -103,7 +103,7 @@ public class SpeechHandler : MonoBehaviour
         List<string> newCommands = new List<string>();
         string[] arrCommands = msg.Split(' ');
         foreach(string command in arrCommands){
-            if(!commands.Contains(command) || command == "shoot"){
+            if(!commands.Contains(command) || command == "shoot" && commands.FindAll(c => c == "shoot").Count < Array.FindAll(arrCommands, c => c == "shoot").Length){
                 commands.Add(command);
                 newCommands.Add(command);
             }
