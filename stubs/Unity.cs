@@ -42,6 +42,7 @@ namespace UnityEngine
         internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), last = new HashSet<KeyCode>();
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !last.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && last.Contains(key);
     }
 
     public static class Time

@@ -83,14 +83,15 @@ public class GameTests
     public void VoiceCommandsDriveThePlayer()
     {
         var heard = GameObject.Find("SpeechHandler").GetComponent<Text>();
+        var body = GameObject.Find("Player").GetComponent<Rigidbody2D>();
         Assert.Equal("...", heard.text);
-        Run("say move stop now");
+        Run("say move stop now", "- 10");
         Assert.Equal(0f, Player.position.x);
-        Run("say move forward");
+        Run("say move forward", "- 10");
         Assert.Equal(("move forward", Direction.Right), (heard.text, PlayerControl.playerDirection));
-        Assert.True(Player.position.x > 0);
-        Run("say move back");
-        Assert.Equal(Direction.Left, PlayerControl.playerDirection);
+        Assert.InRange(body.velocity.x, 2.9f, 3f); // still running ten frames later
+        Run("say move back", "say stop", "- 50");
+        Assert.Equal((Direction.Left, 0f), (PlayerControl.playerDirection, body.velocity.x));
         Run("say turn around", "say jump", "say shoot");
         Assert.Equal(Direction.Right, PlayerControl.playerDirection);
         Assert.Equal((1, 1), (Sounds("jump"), Count("Bullet(Clone)")));

@@ -138,7 +138,7 @@ public class PlayerControl : MonoBehaviour
             moving = true;
         }
 
-        if (!(Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.A))) moving = false;
+        if (!(Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.A)) && (Input.GetKeyUp(KeyCode.D) || Input.GetKeyUp(KeyCode.A))) moving = false;
 
         if (Input.GetKeyDown(KeyCode.Space))
         {
