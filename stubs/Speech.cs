@@ -44,6 +44,13 @@ namespace Microsoft.CognitiveServices.Speech
             return Task.CompletedTask;
         }
 
+        public Task StopContinuousRecognitionAsync()
+        {
+            started.Remove(this);
+            SessionStopped?.Invoke(this, new SessionEventArgs());
+            return Task.CompletedTask;
+        }
+
         public static void Hear(string phrase)
         {
             var words = phrase.Split(' ', StringSplitOptions.RemoveEmptyEntries);

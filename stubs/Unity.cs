@@ -360,6 +360,7 @@ namespace UnityEngine
             o.gone = true;
             if (o is not GameObject g) return;
             objects.Remove(g);
+            g.parts.OfType<MonoBehaviour>().ToList().ForEach(m => m.Send("OnDestroy"));
             g.parts.ForEach(p => p.gone = true);
             g.transform.children.ForEach(c => Kill(c.gameObject));
             invokes.RemoveAll(i => i.who.gone);

@@ -97,6 +97,9 @@ public class GameTests
         Assert.Equal((1, 1), (Sounds("jump"), Count("Bullet(Clone)")));
         Run("say hello there");
         Assert.Equal(("hello there", Direction.Right, 1, 1), (heard.text, PlayerControl.playerDirection, Sounds("jump"), Sounds("hit")));
+        Load("level 1"); // the tutorial's recognizer has stopped and does not turn the player a second time
+        Run("say turn around");
+        Assert.Equal(Direction.Left, PlayerControl.playerDirection);
     }
 
     [Fact]

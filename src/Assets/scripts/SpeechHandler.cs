@@ -49,6 +49,14 @@ public class SpeechHandler : MonoBehaviour
     }
 
     /*
+     * Method stops the recognition when the handler goes with its scene.
+     */
+    void OnDestroy()
+    {
+        recognizer.StopContinuousRecognitionAsync();
+    }
+
+    /*
      * Method indicates speech start.
      */
     void SpeechStart(object sender, RecognitionEventArgs args){
