@@ -92,7 +92,7 @@ public class GameTests
         Assert.InRange(body.velocity.x, 2.9f, 3f); // still running ten frames later
         Run("say move back", "say stop", "- 50");
         Assert.Equal((Direction.Left, 0f), (PlayerControl.playerDirection, body.velocity.x));
-        Run("say turn around", "say jump", "say shoot");
+        Run("say turn around", "say jump", "say shoot", "- 5", "say jump"); // the second jump in mid-air
         Assert.Equal(Direction.Right, PlayerControl.playerDirection);
         Assert.Equal((1, 1), (Sounds("jump"), Count("Bullet(Clone)")));
         Run("say hello there");

@@ -133,7 +133,7 @@ public class SpeechHandler : MonoBehaviour
             PlayerControl.moving = false;
         }
         // "jump"
-        if(newCommands.Contains("jump")){
+        if(newCommands.Contains("jump") && PlayerControl.distanceToGround <= 0f){
             PlayerControl.jumping = true;
         }
         // "turn around"
