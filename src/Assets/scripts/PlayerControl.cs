@@ -24,13 +24,13 @@ public class PlayerControl : MonoBehaviour
     private float health = 10f; // default health
 
     private bool canMove = true;
-    private float reloading = 1f;   // cooldown between shots
+    private float reloadTime = 1f;   // cooldown between shots
 
     // For jumping
     public static float distanceToGround; // distance to ground, used to determine whether character is mid-air.
     
     // For shooting
-    private float chambered; // time when the next shot is allowed
+    private float nextShot; // time when the next shot is allowed
     
     void Start()
     {
@@ -93,10 +93,10 @@ public class PlayerControl : MonoBehaviour
         }
         
         // Cooldown for shooting.
-        if (shoot && Time.time > chambered)
+        if (shoot && Time.time > nextShot)
         {
             // Sets new time for cooldown.
-            chambered = Time.time + reloading;
+            nextShot = Time.time + reloadTime;
             soundmanager.playsound("hit");
             shoot = false;
 
