@@ -55,7 +55,7 @@ public class PlayerControl : MonoBehaviour
     {
         // We are setting the player movement using Vector2, and -1f or 1 indicates that 
         // player should goes to right side or not.
-        Vector2 _velocity = new Vector2((playerDirection == Direction.Right) ? (1f) : (-1f), 0f);
+        Vector2 direction = new Vector2((playerDirection == Direction.Right) ? (1f) : (-1f), 0f);
 
         if (moving && canMove)
         {
@@ -78,7 +78,7 @@ public class PlayerControl : MonoBehaviour
 
             //  Player's character move depends on the player's direction and on the move
             //  Speed (3)
-            rb.velocity = new Vector2(_velocity.x * moveSpeed, rb.velocity.y);
+            rb.velocity = new Vector2(direction.x * moveSpeed, rb.velocity.y);
         }
 
         // When player is jumping play the sound and set jumping to false
